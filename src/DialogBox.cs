@@ -152,6 +152,9 @@ public class DialogBox : MonoBehaviour
                     AdsManager.Instance.IPPermissionResult(true);
                 }
                 break;
+            case "Exit":
+                Application.Quit();
+                break;
         }
         // Every positive press closes the dialog, even if AdsManager.Instance is missing.
         Destroy(gameObject);

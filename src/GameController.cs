@@ -2,7 +2,6 @@ using System.Xml;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using DG.Tweening;
 using System.IO;
 
 public class GameController : MonoBehaviour
@@ -243,6 +242,14 @@ public class GameController : MonoBehaviour
             cashTxt.text = PlayerPrefs.GetInt("total_cash").ToString();
         }
 
+        if (type == "energy")
+        {
+            PlayerPrefs.SetInt("curr_energy", PlayerPrefs.GetInt("curr_energy") + value);
+            currentEnergy = PlayerPrefs.GetInt("curr_energy");
+            TotalEnergy = PlayerPrefs.GetInt("total_energy");
+            energyBar.fillAmount = (float)currentEnergy / TotalEnergy;
+        }
+
         if (type == "score")
         {
             PlayerPrefs.SetInt("player_score", PlayerPrefs.GetInt("player_score") + value);
@@ -271,6 +278,7 @@ public class GameController : MonoBehaviour
         setHeaderUI("xp", 0);
         setHeaderUI("lvl", 0);
         setHeaderUI("score", 0);
+        setHeaderUI("energy", 0);
 
         // The stats popup is shown once per return from a match; the flag is cleared right away so
         // later scene loads skip it.
@@ -293,7 +301,7 @@ public class GameController : MonoBehaviour
         else if (!PlayerPrefs.HasKey("Level_Completed") || PlayerPrefs.GetString("Level_Completed").Equals("NotSet"))
         {
             PlayerPrefs.SetString("Level_Completed", "NotSet");
-            PlayerPrefs.SetString("Level2_Complete", "false");
+            PlayerPrefs.SetString("Level2_Completed", "false");
             OpenMenu("MainMenu");
         }
         else if (!PlayerPrefs.GetString("Level2_Completed").Equals("true"))
@@ -337,7 +345,7 @@ public class GameController : MonoBehaviour
         if (!PlayerPrefs.HasKey("Level_Completed") || PlayerPrefs.GetString("Level_Completed").Equals("NotSet"))
         {
             PlayerPrefs.SetString("Level_Completed", "NotSet");
-            PlayerPrefs.SetString("Level2_Complete", "false");
+            PlayerPrefs.SetString("Level2_Completed", "false");
             OpenMenu("MainMenu");
         }
         else if (!PlayerPrefs.GetString("Level2_Completed").Equals("true"))
@@ -363,9 +371,9 @@ public class GameController : MonoBehaviour
     }
     private void Update()
     {
-        // Only one exit dialog is allowed: the key is ignored while a PopUp or Loading object
+        // Only one exit dialog is allowed: the key is ignored while a DialogBox or Loading_ object
         // exists.
-        if (Input.GetKeyUp(KeyCode.Escape) && !FindObjectOfType<PopUp>() && !FindObjectOfType<Loading>())
+        if (Input.GetKeyUp(KeyCode.Escape) && !FindObjectOfType<DialogBox>() && !FindObjectOfType<Loading_>())
         {
             GameObject go = Instantiate(popup);
             go.name = "Exit";
@@ -403,6 +411,26 @@ public class GameController : MonoBehaviour
                     cashTarget = 0;
                     cashValue = 0;
                     CashEffect.Stop();
+                }
+            }
+
+            if (isGoldUpdated)
+            {
+                if (timerGold >= 0.0001f)
+                {
+                    timerGold = 0f;
+                    goldCurrent += 10;
+                    goldTxt.color = Color.cyan;
+                    goldTxt.text = goldCurrent.ToString();
+                }
+                if (goldCurrent >= goldTarget)
+                {
+                    isGoldUpdated = false;
+                    setHeaderUI("gold", goldValue);
+                    goldTxt.color = Color.white;
+                    goldTarget = 0;
+                    goldValue = 0;
+                    GoldEffect.Stop();
                 }
             }
         }
@@ -655,7 +683,7 @@ public class GameController : MonoBehaviour
     }
     public void UpdateEnergy(int inc)
     {
-
+        setHeaderUI("energy", inc);
     }
     public void UpdateXP(int inc)
     {

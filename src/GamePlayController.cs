@@ -94,6 +94,7 @@ public class GamePlayController : MonoBehaviour {
         if (AdsManager.Instance)
             AdsManager.Instance.SetCanvas(CanvasObj);
         isPause = false;
+        isOver = false;
         // The hit label starts hidden and is faded in by getHitPoint.
         hitText.CrossFadeAlpha(0, 1, true);
         // The progress key is built from the season and series strings; GetInt returns 0 when the
@@ -148,17 +149,15 @@ public class GamePlayController : MonoBehaviour {
 		// While paused the countdown freezes even though Time.timeScale is already 0, so it stays
 		// frozen when isPause is set through setPauseStatus alone.
 		if(isPause)return;
-		// isOver is static and only ever set to true in this class, so it outlives a scene reload
-		// unless it is reset elsewhere.
+		// isOver is static; Awake clears it when the match scene starts.
 		if(isGameStarted && !isOver){
 			time -= Time.deltaTime;
-			// hours is derived from minutes and never wraps them, so 3700 seconds shows 1:61:40,
-			// not 1:01:40.
+			// hours is derived from minutes, and only the minutes past the hour are shown.
 			int minutes = Mathf.FloorToInt(time / 60f);
 			int hours = Mathf.FloorToInt(minutes / 60f);
 			int seconds = Mathf.FloorToInt(time - minutes * 60);
 			GameTimerTxt.text = string.Format("{00:00}:{01:0}:{02:00}",
-			hours, minutes, seconds);
+			hours, minutes % 60, seconds);
 			// The timer ends below one second instead of at zero so the display never shows a
 			// negative value, and it pins time to 0.
 			if (time < 1) {
@@ -202,8 +201,8 @@ public class GamePlayController : MonoBehaviour {
 		myBonus += bonus;
 		scoreTxt.text = myScore + "";
 		PlayerPrefs.SetInt("PlayerGameScore", myScore);
-		// LevelBonus is overwritten with the running score here, whereas addBonus adds to it.
-		PlayerPrefs.SetInt("LevelBonus", myScore);
+		// LevelBonus is overwritten with the running bonus here, whereas addBonus adds to it.
+		PlayerPrefs.SetInt("LevelBonus", myBonus);
 	}
 	
 	[Header("Canvas")]
@@ -289,6 +288,7 @@ public class GamePlayController : MonoBehaviour {
     {	
     	isOver = true;
 		PlayerPrefs.SetString("GameStatus","GameUp");
+		GameConstants.showLevelStatsPopup = true;
 		isGameStarted = false;
 		LevelStatusText.gameObject.SetActive(false);
 		LevelStatusMsg.gameObject.SetActive(false);
