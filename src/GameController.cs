@@ -209,21 +209,19 @@ public class GameController : MonoBehaviour
             // an exception.
             xpBar.fillAmount = (float)currentXp * 1.0f / nextTargetXp;
             // Level-up: keeps only the surplus, e.g. 130 xp against a need of 100 stores 30 and
-            // raises the level by 1. Only one level is gained per call even if the surplus exceeds
-            // the next need.
+            // raises the level by 1. A surplus that covers the next need raises it again.
             if (currentXp >= nextTargetXp)
             {
                 int overFlow = currentXp - nextTargetXp;
                 PlayerPrefs.SetInt("curr_xp", overFlow);
                 currentXp = PlayerPrefs.GetInt("curr_xp");
-                // Redraws the header with the surplus before the level changes, so for a moment
-                // the bar still shows the old need.
-                setHeaderUI("xp", 0);
                 setHeaderUI("lvl", 1);
                 TextAsset dataLevels = Resources.Load("CustomData/PlayerLevels") as TextAsset;
                 // Re-reads the level table after curr_lvl has been raised, so xpNeeded and levelNo
                 // now come from the new level's entry.
                 readingXmlData(dataLevels.text);
+                // Redraws the header with the surplus against the new need.
+                setHeaderUI("xp", 0);
                 nextTargetXp = xpNeeded;
                 xpText.text = currentXp.ToString() + "/" + nextTargetXp.ToString();
                 xpBar.fillAmount = (float)currentXp * 1.0f / nextTargetXp;

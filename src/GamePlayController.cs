@@ -39,6 +39,8 @@ public class GamePlayController : MonoBehaviour {
 
 	public void PlayerDead()
 	{
+		// A match that has already been won or lost keeps its ending.
+		if (isOver) return;
 		isGameStarted = false;
 		StartCoroutine(OnGameOver());
 	}

@@ -135,12 +135,13 @@ public class MainMenuTests : GameTest
         Assert.Equal(150, PlayerPrefs.GetInt("total_gold"));
         Assert.EndsWith("True\nFalse\n", log.ToString().Replace("\r", ""));
 
-        Do("send Canvas UpdateXP 130");
-        Assert.Equal("30/200", TextOf("Xp"));
-        Assert.Equal("2", TextOf("Level"));
+        // 350 xp pays level 1's need of 100, then level 2's need of 200.
+        Do("send Canvas UpdateXP 350");
+        Assert.Equal("50/400", TextOf("Xp"));
+        Assert.Equal("3", TextOf("Level"));
         Do("send Canvas UpdateLevel 1", "send Canvas UpdateScore 25", "send Canvas UpdateEnergy -3");
         Assert.Equal("Level 1 Up", TextOf("Callback"));
-        Assert.Equal("3", TextOf("Level"));
+        Assert.Equal("4", TextOf("Level"));
         Assert.Equal("25", TextOf("Score"));
         Assert.Equal(0.7f, Get<Image>("EnergyBar").fillAmount);
     }
