@@ -8,7 +8,7 @@ public class BulletTravel : MonoBehaviour
 {
     public float BulletSpeed = 10;
 
-    public UnityEngine.Transform[] BulletPoints;
+    public Transform[] BulletPoints;
     Vector3 Startingpoint;
     Transform myTransform;
     public float Distance;
@@ -77,7 +77,7 @@ public class BulletTravel : MonoBehaviour
             {
 
                 // Fixed damage of 200 regardless of which body part was hit.
-                other.gameObject.GetComponent<RFPS_DamageManager>().ApplyDamage(200, Vector3.zero, myTransform.position, myTransform.transform, false, true);
+                other.gameObject.GetComponent<RFPS_DamageManager>().ApplyDamage(200, Vector3.zero, myTransform.position, myTransform, false, true);
                 print("Apply Damage");
             }
         }

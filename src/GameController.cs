@@ -207,7 +207,7 @@ public class GameController : MonoBehaviour
             xpText.text = currentXp.ToString() + "/" + nextTargetXp.ToString();
             // If xpNeeded is 0 this divides by zero; the float result is then infinity or NaN, not
             // an exception.
-            xpBar.fillAmount = (float)currentXp * 1.0f / nextTargetXp;
+            xpBar.fillAmount = (float)currentXp / nextTargetXp;
             // Level-up: keeps only the surplus, e.g. 130 xp against a need of 100 stores 30 and
             // raises the level by 1. A surplus that covers the next need raises it again.
             if (currentXp >= nextTargetXp)
@@ -224,7 +224,7 @@ public class GameController : MonoBehaviour
                 setHeaderUI("xp", 0);
                 nextTargetXp = xpNeeded;
                 xpText.text = currentXp.ToString() + "/" + nextTargetXp.ToString();
-                xpBar.fillAmount = (float)currentXp * 1.0f / nextTargetXp;
+                xpBar.fillAmount = (float)currentXp / nextTargetXp;
             }
         }
 
@@ -260,7 +260,6 @@ public class GameController : MonoBehaviour
         {
             AdsManager.Instance.ShowBanner();
         }
-        GameConstants GC = new GameConstants();
         // Defaults must exist before the level table is read, because the table lookup uses
         // curr_lvl.
         setDefaultGamePrefs();
@@ -285,7 +284,7 @@ public class GameController : MonoBehaviour
             SetInitialReference();
             GameObject go = Instantiate(GameUp);
             go.name = "GameUp Menu";
-            go.transform.SetParent(this.gameObject.transform, false);
+            go.transform.SetParent(this.transform, false);
             GameConstants.showLevelStatsPopup = false;
         }
         else if (PlayerPrefs.GetString("GameStatus").Equals("GameOver") && GameConstants.showLevelStatsPopup)
@@ -293,7 +292,7 @@ public class GameController : MonoBehaviour
             SetInitialReference();
             GameObject go = Instantiate(GameOver);
             go.name = "GameUp Menu";
-            go.transform.SetParent(this.gameObject.transform, false);
+            go.transform.SetParent(this.transform, false);
             GameConstants.showLevelStatsPopup = false;
         }
         else if (!PlayerPrefs.HasKey("Level_Completed") || PlayerPrefs.GetString("Level_Completed").Equals("NotSet"))
@@ -591,7 +590,7 @@ public class GameController : MonoBehaviour
 
         foreach (var item in ObjectsOnCanvas)
         {
-            if (item.gameObject.name.Equals(_name))
+            if (item.name.Equals(_name))
             {
                 item.SetActive(true);
             }

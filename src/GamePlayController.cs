@@ -417,7 +417,7 @@ public class GamePlayController : MonoBehaviour {
 	{
 		if(gameStatus.Equals("paused"))
 		{
-			GameObject _LoadingObj = Instantiate(LoadingObj) as GameObject;
+			GameObject _LoadingObj = Instantiate(LoadingObj);
 			_LoadingObj.name = "Loading...";
 			if(action.Equals("replay"))
 			{
@@ -432,7 +432,7 @@ public class GamePlayController : MonoBehaviour {
                 _LoadingObj.GetComponent<Loading_>().levelName ("MainMenu");
 				PlayerPrefs.SetString("GameStatus","NONE");
 			}
-			_LoadingObj.gameObject.transform.SetParent(CanvasObj.transform,false);
+			_LoadingObj.transform.SetParent(CanvasObj.transform,false);
 		}
 		else if(gameStatus.Equals("gameover")||gameStatus.Equals("gameup"))
 		{
@@ -479,7 +479,7 @@ public class GamePlayController : MonoBehaviour {
 
 			isPause = true;
 
-			GameObject _pauseMenu =  Instantiate(pauseMenu) as GameObject;
+			GameObject _pauseMenu =  Instantiate(pauseMenu);
 			// The pause menu is spawned before time is stopped; anything it animates must use
 			// unscaled time.
 			Time.timeScale = 0;
