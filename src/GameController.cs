@@ -105,21 +105,21 @@ public class GameController : MonoBehaviour
         doc.LoadXml(data);
         // let's start reading
         XmlNode tableList = doc.LastChild.LastChild;
-        for (int myCounter = 0, _count = tableList.ChildNodes.Count; myCounter < _count; myCounter++)
+        for (int i = 0, count = tableList.ChildNodes.Count; i < count; i++)
         {
-            XmlNode item = tableList.ChildNodes.Item(myCounter);
+            XmlNode item = tableList.ChildNodes.Item(i);
             if (item.Name.Equals("xp_"+ PlayerPrefs.GetInt("curr_lvl").ToString()))
             {
                 for (int j = 0; j < item.ChildNodes.Count; j++)
                 {
-                    XmlNode item1 = item.ChildNodes.Item(j);
-                    if (item1.Name == "xp_need")
+                    XmlNode field = item.ChildNodes.Item(j);
+                    if (field.Name == "xp_need")
                     {
-                        xpNeeded = int.Parse(item1.InnerText);
+                        xpNeeded = int.Parse(field.InnerText);
                     }
-                    else if(item1.Name == "player_level")
+                    else if(field.Name == "player_level")
                     {
-                        levelNo = int.Parse(item1.InnerText);
+                        levelNo = int.Parse(field.InnerText);
                     }
                     
                 }
@@ -560,7 +560,7 @@ public class GameController : MonoBehaviour
     {
         Application.OpenURL("https://studio.example/");
     }
-    private void DisablAll()
+    private void DisableAll()
     {
         foreach (var item in ObjectsOnCanvas)
         {
@@ -573,7 +573,7 @@ public class GameController : MonoBehaviour
     /// </summary>
     private void Enable3dObjects(string Menu)
     {
-        DisablAll();
+        DisableAll();
         string _name = "F_k";
         switch (Menu)
         {

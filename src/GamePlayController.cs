@@ -315,23 +315,23 @@ public class GamePlayController : MonoBehaviour {
         LeanTween.scale(LevelStatusText.gameObject,Vector3.one,0.5f).setEase(LeanTweenType.easeOutBack);
         LevelStatusMsg.gameObject.SetActive(true);
         float health = ref_FPSPlayer.hitPoints;
-        int randomStars = 0;
+        int stars = 0;
 		// Star count comes from remaining player hit points: above 100 gives 3, above 50 gives 2,
 		// anything else gives 1, so a surviving player always earns at least one star.
 		if(health > 100)
 		{
-			randomStars = 3; 
+			stars = 3; 
 		}
 		else if (health > 50)
 		{
-			randomStars = 2;
+			stars = 2;
 		}
 		else
 		{
-			randomStars = 1;
+			stars = 1;
 		}
         int count = 0;
-        while(randomStars > 0)
+        while(stars > 0)
         {
             // Stars are revealed in array order, one every half second, so StarsActive must hold
             // at least as many entries as the star count chosen above.
@@ -340,7 +340,7 @@ public class GamePlayController : MonoBehaviour {
             if (PlayerPrefs.GetString("Musics").Equals("True"))
                 LevelAudio.PlayOneShot(LevelSound);
             yield return new WaitForSeconds(0.5f);
-            randomStars-=1;
+            stars-=1;
             count++;
         }
 
