@@ -222,9 +222,6 @@ public class GameController : MonoBehaviour
                 readingXmlData(dataLevels.text);
                 // Redraws the header with the surplus against the new need.
                 setHeaderUI("xp", 0);
-                nextTargetXp = xpNeeded;
-                xpText.text = currentXp.ToString() + "/" + nextTargetXp.ToString();
-                xpBar.fillAmount = (float)currentXp / nextTargetXp;
             }
         }
 
